@@ -40,6 +40,14 @@ public class AnimateUIController : MonoBehaviour
         SetUpVariables();
     }
 
+    void Start()
+    {
+        if (animateOnStart)
+        {
+            StartCoroutine(Animation());
+        }
+    }
+
     void OnEnable()
     {
         if (animateOnEnable)

@@ -47,6 +47,7 @@ public class AudioMusicController : MonoBehaviour
     {
         // audioIndex must be within audioClips, and the array must not be empty.
         Play(audioClips[audioIndex].name);
+        StartCoroutine(WaitForTrackToEnd());
     }
 
     public void Play(string name)

@@ -220,10 +220,11 @@ public class ColorChangerController : MonoBehaviour
     IEnumerator DestroyablesColorSwifter()
     {
         
+        // Waits first: Start gives the first colours, once the palette is picked.
         while (changeColorByTime)
         {
-            SetDestoyablesColor();
             yield return new WaitForSeconds(changeColorEverySeconds);
+            SetDestoyablesColor();
         }
            
     }

@@ -166,9 +166,9 @@ public class GameOverMenu : MonoBehaviour
 
     protected Level GetNextLevel()
     {
-        // The next level copies the current mode and starts unlocked, uncompleted and with zero
-        // score.
-        return new Level()
+        // The next level's saved record where there is one; else it copies the current mode and
+        // starts unlocked, uncompleted and with zero score.
+        Level nextLevel = new Level()
         {
             BuildIndex = SceneManager.GetActiveScene().buildIndex + 1,
             LevelMode = _gameConfigManager.activeLevel.LevelMode,
@@ -176,6 +176,7 @@ public class GameOverMenu : MonoBehaviour
             HasCompletedLevel = false,
             HighScore = 0
         };
+        return _gameConfigManager.savedLevels.Data.TryGetValue(nextLevel.GenerateKey(), out Level saved) ? saved : nextLevel;
     }
 
     public void CheckForNewHighScore(bool levelCompleted = false)

@@ -60,6 +60,7 @@ public class PauseMenu : MonoBehaviour
         }
         // The scene at build index 0 serves as the menu.
         StartCoroutine(MyUtils.LoadLevelAsync(0, loadingSlider));
+        UnPauseGameTime();
     }
 
     public void QuitGame()

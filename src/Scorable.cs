@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Points given for striking a child of this object.
+/// </summary>
+public class Scorable : MonoBehaviour
+{
+    public int score;
+}
