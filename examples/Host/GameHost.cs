@@ -42,7 +42,7 @@ public class GameHost
             case null: break;
             case "click": Act(() => Click(words[1])); break;
             case "slide": Act(() => Found<Slider>(words[1], s => s.value = Number(words[2]))); break;
-            case "drag": Act(() => Drag(Number(words[1]))); break;
+            case "drag": Drag(Number(words[1])); break;
             case "hit": Act(() => Hit(words[1])); break;
             case "wait": Wait(Number(words[1])); break;
             case "show": Show(); break;
@@ -54,11 +54,7 @@ public class GameHost
 
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
-    void Act(Action action)
-    {
-        action();
-        Engine.Frame(FrameTime);
-    }
+    void Act(Action action) => Engine.Frame(FrameTime, action);
 
     public void Wait(double seconds)
     {
@@ -87,9 +83,11 @@ public class GameHost
             output.WriteLine("no level pages are shown");
             return;
         }
-        strip.StartDrag();
-        strip.panel.anchoredPosition = new Vector2(strip.panel.anchoredPosition.x + dx, strip.panel.anchoredPosition.y);
-        Engine.Frame(FrameTime);
+        Engine.Frame(FrameTime, () =>
+        {
+            strip.StartDrag();
+            strip.panel.anchoredPosition = new Vector2(strip.panel.anchoredPosition.x + dx, strip.panel.anchoredPosition.y);
+        });
         strip.StopDrag();
     }
 

@@ -41,8 +41,8 @@ namespace UnityEngine
             Load(0);
         }
 
-        /// <summary>Runs one frame of the given length in real seconds.</summary>
-        public static void Frame(double seconds)
+        /// <summary>Runs one frame of the given length in real seconds; the player's input, if any, comes after Start.</summary>
+        public static void Frame(double seconds, Action input = null)
         {
             Time.Advance(seconds);
             frame++;
@@ -51,6 +51,7 @@ namespace UnityEngine
                 b.started = true;
                 Call(b, "Start");
             }
+            input?.Invoke();
             if (Time.timeScale > 0)
             {
                 Send("FixedUpdate");
