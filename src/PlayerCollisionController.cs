@@ -14,8 +14,6 @@ public class PlayerCollisionController : MonoBehaviour
     public ColorTimeModeController colorTimeModeController;
     public GameOverMenu gameOverMenu;
     public CameraShakeController cameraShake;
-    public float shakeDuration = .3f;
-    public float shakeMagnitude = .2f;
 
     private Colorable playerColorable;
     private GameConfigManager _gameConfigManager;
@@ -65,7 +63,7 @@ public class PlayerCollisionController : MonoBehaviour
     {
         gameObject.SetActive(false);
         // Started on the camera's own script, so the shake outlives the hidden player.
-        cameraShake.StartCoroutine(cameraShake.Shake(shakeDuration, shakeMagnitude));
+        cameraShake.StartCoroutine(cameraShake.Shake(.3f, .2f));
         gameOverMenu.ActivateGameOverPanel();
     }
 }

@@ -95,7 +95,7 @@ public class GameHost
     void Hit(string name) => Found<Collider2D>(name, collider =>
     {
         GameObject player = GameObject.FindGameObjectWithTag(Tags.PLAYER_CONTROLLER);
-        if (player == null || Time.timeScale == 0) output.WriteLine("the player is not in play");
+        if (player == null || Time.timeScale == 0) output.WriteLine("no contact: the player is out of play or the game is paused");
         else player.SendMessage("OnTriggerEnter2D", collider);
     });
 

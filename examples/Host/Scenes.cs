@@ -23,7 +23,7 @@ public static class Scenes
         Make<AudioEffectsController>("AudioEffects", Tags.AUDIO_EFFECTS_CONTROLLER).audioClips = new[] { Clip("OptionClick", .2f) };
         Make<AudioMusicController>("AudioMusic", Tags.AUDIO_MUSIC_CONTROLLER).audioClips = new[] { Clip("Track1", 3), Clip("Track2", 4), Clip("Track3", 2) };
         Make<ColorCanvasLerpController>("Background", null, null, typeof(Image));
-        GameObject title = Text("Title", "RING STRIKE");
+        GameObject title = Text("Title", "STRIKE THE RINGS");
         title.AddComponent<TextMeshProWordSpaceController>().startingSpacing = -10;
         Animate(title, start: true);
         Make<FPS>("FPS");

@@ -23,7 +23,7 @@ namespace UnityEngine
         /// <summary>A per-user folder, or the folder named by the PERSISTENT_DATA_PATH environment variable.</summary>
         public static string persistentDataPath =>
             Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH") is string path && path.Length > 0 ? path :
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "RingStrike");
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game");
     }
 
     /// <summary>Kept in PlayerPrefs.txt under persistentDataPath.</summary>
