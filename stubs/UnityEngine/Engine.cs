@@ -36,6 +36,7 @@ namespace UnityEngine
             coroutines.Clear();
             toDestroy.Clear();
             pendingLoad = null;
+            pendingScene = -1;
             Time.Reset();
             buildSettings = scenes;
             Load(0);
@@ -48,6 +49,7 @@ namespace UnityEngine
             frame++;
             foreach (MonoBehaviour b in Behaviours(b => !b.started))
             {
+                if (!b || !b.enabledNow) continue;
                 b.started = true;
                 Call(b, "Start");
             }
