@@ -152,7 +152,7 @@ public class GameOverMenu : MonoBehaviour
             if (newHighscore > 0) _level.HighScore = newHighscore;
             _level.HasCompletedLevel = true;
 
-            // Create new level and save it
+            // Take the next level (its saved record, else a new one) and save it
             Level nextLevel = GetNextLevel();
 
             Level[] levelsToUpdate = new Level[]
