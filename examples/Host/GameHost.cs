@@ -110,15 +110,15 @@ public class GameHost
             if (o.GetComponent<Image>() is Image image) parts.Add($"image {image.color}" + (image.sprite != null ? " " + image.sprite.name : ""));
             if (o.GetComponent<SpriteRenderer>() is SpriteRenderer sprite) parts.Add($"sprite {sprite.color}");
             if (o.GetComponent<MeshRenderer>() is MeshRenderer mesh) parts.Add($"mesh {mesh.material.color}");
-            if (o.GetComponent<Camera>() is Camera camera) parts.Add($"background {camera.backgroundColor}");
+            if (o.GetComponent<Camera>() is Camera camera)
+                parts.Add($"background {camera.backgroundColor}" + (!o.transform.localPosition.Equals(Vector3.zero)
+                    ? $", at ({o.transform.localPosition.x:0.00}, {o.transform.localPosition.y:0.00})" : ""));
             if (o.GetComponent<Slider>() is Slider slider) parts.Add($"slider {slider.value:0.00}");
             if (o.GetComponent<Button>() != null) parts.Add("button");
             if (Engine.labels.TryGetValue(o, out string label)) parts.Add($"label \"{label}\"");
             foreach (AudioSource source in o.GetComponents<AudioSource>().Where(s => s.clip != null && s.isPlaying))
                 parts.Add($"playing {source.clip.name} volume {source.volume:0.00}");
             if (o.transform.localScale.x != 1) parts.Add($"scale {o.transform.localScale.x:0.00}");
-            if (o.GetComponent<Camera>() != null && !o.transform.localPosition.Equals(Vector3.zero))
-                parts.Add($"at ({o.transform.localPosition.x:0.00}, {o.transform.localPosition.y:0.00})");
             if (parts.Count > 0) output.WriteLine($"  {o.name}: {string.Join(", ", parts)}");
         }
     }
