@@ -40,10 +40,8 @@ public class ColorCameraLerpController : MonoBehaviour
 
             while (t < maxTimeToLerp)
             {
-                // t is used as the lerp factor directly and clamps at 1, so the colour arrives
-                // after one second and holds until maxTimeToLerp; with 3, two seconds are spent
-                // still.
-                camera.backgroundColor = Color.Lerp(currentColor, bgColor, t);
+                // The colour arrives over maxTimeToLerp seconds.
+                camera.backgroundColor = Color.Lerp(currentColor, bgColor, t / maxTimeToLerp);
                 yield return null;
                 t += Time.deltaTime;
             }

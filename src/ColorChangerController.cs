@@ -246,7 +246,9 @@ public class ColorChangerController : MonoBehaviour
 
         timeSlider.activeTime = 0;
         timeSlider.SetProgress(0);
-        StartCoroutine(UpdateColorSwifterProgress());
+        // Restarts only while colours change by time; a new coroutine whose loop cannot run would
+        // restart itself without yielding.
+        if (changeColorByTime) StartCoroutine(UpdateColorSwifterProgress());
 
     }
 }

@@ -46,8 +46,8 @@ public class ColorPalletes
             dataAsJson = reader.text;
         }
 
-        else if (Application.platform == RuntimePlatform.WindowsPlayer ||
-           Application.platform == RuntimePlatform.WindowsEditor)
+        // Elsewhere StreamingAssets is a plain folder.
+        else
         {
             dataAsJson = System.IO.File.ReadAllText(filePath);
         }

@@ -38,6 +38,7 @@ public class LevelPageGenerator : MonoBehaviour
         Vector3 pagePositions = Vector3.zero;
         GameObject panel = new GameObject();
         GameObject cPanel = Instantiate(panel, pagePositions, Quaternion.identity);
+        Destroy(panel);
         cPanel.name = string.Format("LevelsPage_{0}", page);
         cPanel.transform.SetParent(this.gameObject.transform, true);
         // Reset after parenting so the page sits at the parent's origin at unit scale, whatever
@@ -59,13 +60,14 @@ public class LevelPageGenerator : MonoBehaviour
         // pages.
         for (int i = 1; i <= LevelsToEachPage; i++)
         {
-            //create new rows with each new multiple of divideLevelToRows
-            if (i % divideLevelToRows == 0)
+            //create a new row after each multiple of divideLevelToRows
+            if ((i - 1) % divideLevelToRows == 0)
             {
-                // Reached on every divideLevelToRows-th index (3, 6, 9 by default).
+                // Reached on the first index of each row (1, 4, 7 by default); each row sits
+                // topMargin below the one before.
                 // divideLevelToRows must be nonzero or the modulo throws.
                 newX = leftMargin;
-                newY = newY - (levelCountVertical > 0 ? newY : 0);
+                newY = newY - (levelCountVertical > 0 ? topMargin : 0);
                 Vector2 pos = new Vector2(newX, newY);
                 GameObject cButton = Instantiate(ButtonPrefab, pos, Quaternion.identity);
                 cButton.transform.SetParent(parent.transform, true);
@@ -77,15 +79,8 @@ public class LevelPageGenerator : MonoBehaviour
             }
             else
             {
-                //continue the next column
-                newY = topMargin;
-
-                //determine level row center x position
-                bool isFirstItemInRow = (i + 1) % divideLevelToRows == 0;
-                if (isFirstItemInRow)
-                {
-                    newX = isFirstItemInRow ? newX + (topMargin) : newX - (topMargin);
-                }
+                //continue the next column, topMargin to the right in the same row
+                newX = newX + (topMargin);
 
                 Vector2 pos = new Vector2(newX, newY);
                 GameObject cButton = Instantiate(ButtonPrefab, pos, Quaternion.identity);

@@ -9,8 +9,8 @@ using UnityEngine.UI;
 /// </summary>
 public class OptionsMenu : MonoBehaviour
 {
-    private List<AudioSource> musicAudioSources;
-    private List<AudioSource> effectsAudioSources;
+    private List<AudioSource> musicAudioSources = new List<AudioSource>();
+    private List<AudioSource> effectsAudioSources = new List<AudioSource>();
 
     public Slider musicSlider;
     public Slider effectsSlider;
@@ -21,7 +21,7 @@ public class OptionsMenu : MonoBehaviour
         GameObject musicController = GameObject.FindGameObjectWithTag(Tags.AUDIO_MUSIC_CONTROLLER);
         GameObject effectsController = GameObject.FindGameObjectWithTag(Tags.AUDIO_EFFECTS_CONTROLLER);
 
-        // If the controller is missing, its list stays null.
+        // If the controller is missing, its list stays empty.
         if (musicController != null)
         {
             musicAudioSources = musicController.GetComponents<AudioSource>().ToList();

@@ -137,6 +137,7 @@ namespace UnityEngine
         static void DestroyNow(GameObject o)
         {
             o.destroyed = true;
+            o.components.OfType<MonoBehaviour>().Where(b => b.awake).ToList().ForEach(b => Call(b, "OnDestroy"));
             o.components.ForEach(c => c.destroyed = true);
             o.transform.children.ToList().ForEach(c => DestroyNow(c.gameObject));
         }

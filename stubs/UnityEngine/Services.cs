@@ -9,15 +9,16 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsEditor, WindowsPlayer, Android }
+    public enum RuntimePlatform { WindowsEditor, WindowsPlayer, Android, LinuxPlayer, OSXPlayer }
 
-    /// <summary>The stand-in plays the Windows player.</summary>
+    /// <summary>The stand-in plays the player of the machine it runs on.</summary>
     public static class Application
     {
         public static event Action quitting;
         public static void Quit() => quitting?.Invoke();
         public static bool isEditor => false;
-        public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
+        public static RuntimePlatform platform =>
+            OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
         /// <summary>A per-user folder, or the folder named by the PERSISTENT_DATA_PATH environment variable.</summary>

@@ -36,6 +36,10 @@ public class LevelTests
         segment.ActiveColor = Color.clear;
         play.Do("wait 1.6");
         Assert.NotEqual(Color.clear, segment.ActiveColor);
+
+        Shown<ColorChangerController>("ColorChanger").changeColorByTime = false;
+        play.Do("wait 1.1");
+        Assert.Equal(0, Shown<Slider>("TimeSlider").value);
     }
 
     [Fact]

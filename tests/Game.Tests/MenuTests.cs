@@ -133,5 +133,9 @@ public class MenuTests
 
         Assert.Equal(9, Shown("LevelsPage_2").GetComponentsInChildren<LevelEntity>().Length);
         Assert.NotNull(Shown("LevelsPage_1").GetComponentsInChildren<Button>().Single(b => b.name == "Level_9"));
+        var grid = Shown("LevelsPage_1").GetComponentsInChildren<Button>().Select(b => b.transform.localPosition).ToList();
+        Assert.Equal(new Vector3(-150, 150, 0), grid[0]);
+        Assert.Equal(new Vector3(150, -150, 0), grid[8]);
+        Assert.Equal(9, grid.Distinct().Count());
     }
 }

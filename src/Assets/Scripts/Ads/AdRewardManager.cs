@@ -60,9 +60,9 @@ namespace Assets.Scripts.Ads
             }
             else
             {
-                // A duplicate destroys its object but still runs InitRewardAd, adding a second set
-                // of handlers to the shared ad instance.
+                // A duplicate destroys its object and adds no handlers to the shared ad instance.
                 Destroy(this.gameObject);
+                return;
             }
             InitRewardAd();
         }
@@ -88,6 +88,21 @@ namespace Assets.Scripts.Ads
 
             RequestAd();
 
+        }
+
+        /// <summary>
+        /// The shared ad outlives this manager, so its handlers are removed with it.
+        /// </summary>
+        void OnDestroy()
+        {
+            RewardBasedVideoAd ad = RewardBasedVideoAd.Instance;
+            ad.OnAdLoaded -= HandleRewardBasedVideoLoaded;
+            ad.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
+            ad.OnAdOpening -= HandleRewardBasedVideoOpened;
+            ad.OnAdStarted -= HandleRewardBasedVideoStarted;
+            ad.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+            ad.OnAdClosed -= HandleRewardBasedVideoClosed;
+            ad.OnAdLeavingApplication -= HandleRewardBasedVideoLeftApplication;
         }
 
         /// <summary>
