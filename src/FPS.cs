@@ -21,7 +21,7 @@ public class FPS : MonoBehaviour
         Rect rect = new Rect(0, 0, w, h * 2 / 100);
         style.alignment = TextAnchor.UpperLeft;
         style.fontSize = h * 2 / 100;
-        style.normal.textColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+        style.normal.textColor = Color.white;
         float msec = deltaTime * 1000.0f;
         float fps = 1.0f / deltaTime;
         // Shows milliseconds to one decimal and frames per second rounded to a whole number.

@@ -82,13 +82,13 @@ public class LevelManager : MonoBehaviour
             case LevelMode.COLOR:
                 Image img = level.GetComponent<Image>();
                 img.sprite = colorLevelSprite;
-                img.color = new Color(1f, 1f, 1f, 1f);
-                level.GetComponentInChildren<TextMeshProUGUI>().color = new Color(1f, 1f, 1f, 1f);
+                img.color = Color.white;
+                level.GetComponentInChildren<TextMeshProUGUI>().color = Color.white;
                 break;
 
             case LevelMode.MONO:
-                level.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
-                level.GetComponentInChildren<TextMeshProUGUI>().color = new Color(0f, 0f, 0f, 1f);
+                level.GetComponent<Image>().color = Color.white;
+                level.GetComponentInChildren<TextMeshProUGUI>().color = Color.black;
                 break;
 
             case LevelMode.COLOR_TIME:
@@ -97,8 +97,8 @@ public class LevelManager : MonoBehaviour
                 // Sliced lets the time-mode sprite stretch its centre while its border stays
                 // intact.
                 image.type = Image.Type.Sliced;
-                image.color = new Color(1f, 1f, 1f, 1f);
-                level.GetComponentInChildren<TextMeshProUGUI>().color = new Color(1f, 1f, 1f, 1f);
+                image.color = Color.white;
+                level.GetComponentInChildren<TextMeshProUGUI>().color = Color.white;
                 break;
         }
     }

@@ -44,7 +44,7 @@ public class LevelPageGenerator : MonoBehaviour
         // Reset after parenting so the page sits at the parent's origin at unit scale, whatever
         // the parent's world transform is.
         cPanel.transform.localPosition = Vector2.zero;
-        cPanel.transform.localScale = new Vector2(1, 1);
+        cPanel.transform.localScale = Vector2.one;
         GenerateLevelButton(cPanel);
     }
 
