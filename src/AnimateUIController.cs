@@ -62,7 +62,7 @@ public class AnimateUIController : MonoBehaviour
         endPosition = transform.localPosition;
 
         // With offset, the start position is relative to the end position captured in Awake.
-        if (offset) { startPosition += endPosition; };
+        if (offset) { startPosition += endPosition; }
     }
 
     IEnumerator Animation()

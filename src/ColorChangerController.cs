@@ -58,14 +58,14 @@ public class ColorChangerController : MonoBehaviour
     {
         _gameConfigManager = GameConfigManager.instance;
         // Destroyables are collected once here, so rotatables created later are never coloured.
-        colorables = GameObject.FindGameObjectsWithTag(Tags.ROTATABLE).Select(x => x.gameObject).ToList();
+        colorables = GameObject.FindGameObjectsWithTag(Tags.ROTATABLE).ToList();
 
         destroyables = new Dictionary<GameObject, Colorable[]>();
 
         timeSlider = slider.GetComponent<TimeSlider>();
 
         colorables.ForEach(x => {
-            destroyables.Add(x, x.gameObject.GetComponentsInChildren<Colorable>());
+            destroyables.Add(x, x.GetComponentsInChildren<Colorable>());
         });
        
         // Counts every Colorable child, including ones that are inactive or carry other tags.
@@ -138,7 +138,7 @@ public class ColorChangerController : MonoBehaviour
                 // to colorables after Awake.
                 Colorable[] destroyableColorables = destroyables.Single(x => x.Key.Equals(destroyAbleColorable)).Value;
 
-                if (destroyableColorables.Count() == 0)
+                if (destroyableColorables.Length == 0)
                 {
                     destroyAbleColorable.SetActive(false);
                 }

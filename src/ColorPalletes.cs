@@ -49,7 +49,7 @@ public class ColorPalletes
         // Elsewhere StreamingAssets is a plain folder.
         else
         {
-            dataAsJson = System.IO.File.ReadAllText(filePath);
+            dataAsJson = File.ReadAllText(filePath);
         }
 
         this.colorPalletes = JsonConvert.DeserializeObject<ColorPalletsJson>(dataAsJson);

@@ -45,10 +45,9 @@ public class ColorTimeModeController : MonoBehaviour
         _gameConfigManager = GameConfigManager.instance;
         // Every rotatable must have Rotatable and AnimateUIController components, or the
         // completion check fails.
-        AnimateUiControllers = GameObject.FindGameObjectsWithTag(Tags.ROTATABLE).Select(x => x.gameObject)
-            .ToList()
-            .Select(x => x.gameObject.GetComponent<Rotatable>())
-            .ToList().Select(y => y.GetComponent<AnimateUIController>()).ToList();
+        AnimateUiControllers = GameObject.FindGameObjectsWithTag(Tags.ROTATABLE)
+            .Select(x => x.GetComponent<Rotatable>())
+            .Select(y => y.GetComponent<AnimateUIController>()).ToList();
         textSeconds = textSecondsObj.GetComponent<TextMeshProUGUI>();
         textSeconds.text = TimerSeconds.ToString();
 
@@ -95,26 +94,22 @@ public class ColorTimeModeController : MonoBehaviour
     void EnableRelatedElements()
     {
         RelatedModeObjects.ForEach(x => {
-            x.gameObject.SetActive(true);
+            x.SetActive(true);
         });
     }
 
     void DisableUnrelatedElements()
     {
         UnrelatedModeObjects.ForEach(x => {
-            x.gameObject.SetActive(false);
+            x.SetActive(false);
         });
     }
 
     public void IncreaseTimeSeconds(int seconds)
     {
-        // The compound assignment already updates TimerSeconds; the next line writes the same
-        // value again.
         var newTimerValue = TimerSeconds += seconds;
-        TimerSeconds = newTimerValue;
         SetTimerSecondsText(newTimerValue.ToString());
-        var colorHex = "#00F894";
-        Color colorChanged = MyUtils.GetColorFromHexColor(colorHex);
+        Color colorChanged = MyUtils.GetColorFromHexColor("#00F894");
         textSeconds.color = colorChanged;
         StartCoroutine(MyUtils.BlinkText(textSeconds, 0.2f, 1f, colorChanged));
         // Runs straight after the blink starts, so the blink coroutine controls what colour is
@@ -130,10 +125,8 @@ public class ColorTimeModeController : MonoBehaviour
 
         if (newTimerValue > 0)
         {
-            TimerSeconds = newTimerValue;
             SetTimerSecondsText(newTimerValue.ToString());
-            var colorHex = "#F7432C";
-            Color colorChanged = MyUtils.GetColorFromHexColor(colorHex);
+            Color colorChanged = MyUtils.GetColorFromHexColor("#F7432C");
             textSeconds.color = colorChanged;
             StartCoroutine(MyUtils.BlinkText(textSeconds, 0.2f, 1f, colorChanged));
             textSeconds.color = Color.white;

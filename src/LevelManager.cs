@@ -30,7 +30,7 @@ public class LevelManager : MonoBehaviour
         levelEntities = new List<LevelEntity>();
         // The true argument includes inactive children, so buttons on panels hidden at start are
         // also collected.
-        LevelPanelsWrappers.ForEach(x => levelEntities.AddRange(x.GetComponentsInChildren<LevelEntity>(true).ToList()));
+        LevelPanelsWrappers.ForEach(x => levelEntities.AddRange(x.GetComponentsInChildren<LevelEntity>(true)));
         _gameConfigManager = GameConfigManager.instance;
 
         SetActiveLevelsToPanels();
@@ -105,10 +105,9 @@ public class LevelManager : MonoBehaviour
 
     public void LoadLevel()
     {
-        LevelEntity lvlEntity;
         // Relies on the clicked button still being the selected object, and on that button
         // carrying a LevelEntity.
-        lvlEntity = EventSystem.current.currentSelectedGameObject.gameObject.GetComponent<LevelEntity>();
+        LevelEntity lvlEntity = EventSystem.current.currentSelectedGameObject.GetComponent<LevelEntity>();
 
         if (lvlEntity.UnlockedLevel)
         {

@@ -40,7 +40,7 @@ public class LevelPageGenerator : MonoBehaviour
         GameObject cPanel = Instantiate(panel, pagePositions, Quaternion.identity);
         Destroy(panel);
         cPanel.name = string.Format("LevelsPage_{0}", page);
-        cPanel.transform.SetParent(this.gameObject.transform, true);
+        cPanel.transform.SetParent(transform, true);
         // Reset after parenting so the page sits at the parent's origin at unit scale, whatever
         // the parent's world transform is.
         cPanel.transform.localPosition = Vector2.zero;
@@ -80,7 +80,7 @@ public class LevelPageGenerator : MonoBehaviour
             else
             {
                 //continue the next column, topMargin to the right in the same row
-                newX = newX + (topMargin);
+                newX += topMargin;
 
                 Vector2 pos = new Vector2(newX, newY);
                 GameObject cButton = Instantiate(ButtonPrefab, pos, Quaternion.identity);

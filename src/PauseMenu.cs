@@ -1,3 +1,4 @@
+using Assets.Scripts.Managers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -6,7 +7,7 @@ public class PauseMenu : MonoBehaviour
     public GameObject pauseMenuCanvas;
     public GameObject loadingSlider;
 
-    Assets.Scripts.Managers.GameConfigManager _gameConfigManager;
+    GameConfigManager _gameConfigManager;
     GameObject[] _removableUIElements;
     /// <summary>
     /// Static so other scripts can read it without a reference. Static fields survive scene loads,
@@ -16,7 +17,7 @@ public class PauseMenu : MonoBehaviour
 
     public void Start()
     {
-        _gameConfigManager = Assets.Scripts.Managers.GameConfigManager.instance;
+        _gameConfigManager = GameConfigManager.instance;
         // Collected once here, so REMOVEABLE_UI objects created later are not hidden by PauseGame.
         _removableUIElements = GameObject.FindGameObjectsWithTag(Tags.REMOVEABLE_UI);
 

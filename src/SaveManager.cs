@@ -31,7 +31,7 @@ public static class SaveManager
         Debug.Log("Trying to create save game file with key and save to:" + Application.persistentDataPath);
 
         //this method allows saving any csharp POCO 
-        SaveGame.Save(key, data, true, EncryptionKey, saveGameSerializer, new SaveGameSimpleEncoder(), System.Text.Encoding.UTF8, SaveGamePath.PersistentDataPath);
+        SaveGame.Save(key, data, true, EncryptionKey, saveGameSerializer, new SaveGameSimpleEncoder(), Encoding.UTF8, SaveGamePath.PersistentDataPath);
     }
 
     public static T LoadFile<T>(string key) where T : new()
@@ -41,7 +41,7 @@ public static class SaveManager
             Debug.Log("Trying to load save game file with key from:" + Application.persistentDataPath);
             // Must use the same key, serializer, encoder and encoding as SaveFile, or existing
             // files will not decode.
-            return SaveGame.Load<T>(key, new T(), true, EncryptionKey, saveGameSerializer, new SaveGameSimpleEncoder(), System.Text.Encoding.UTF8, SaveGamePath.PersistentDataPath);
+            return SaveGame.Load<T>(key, new T(), true, EncryptionKey, saveGameSerializer, new SaveGameSimpleEncoder(), Encoding.UTF8, SaveGamePath.PersistentDataPath);
         }
 
         // A missing file yields a new T, not null.

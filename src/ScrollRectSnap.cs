@@ -32,7 +32,7 @@ public class ScrollRectSnap : MonoBehaviour
         distance = new float[amountOfPanels];
         // Needs at least two panels. Spacing is taken from the first two and assumed uniform, so
         // page n sits at -n * panelDistance. The int cast truncates: 600.7 becomes 600.
-        panelDistance = (int)Mathf.Abs(panels[1].GetComponent<RectTransform>().anchoredPosition.x - panels[0].GetComponent<RectTransform>().anchoredPosition.x);
+        panelDistance = (int)Mathf.Abs(panels[1].anchoredPosition.x - panels[0].anchoredPosition.x);
         DisableAllPanels();
 
         //get the level from user preferences and mode for selecting the last played level panel
@@ -58,7 +58,7 @@ public class ScrollRectSnap : MonoBehaviour
         panelIndicator = Instantiate(panelIndicatorPrefab);
         // Parented beside center, outside the moving strip, so the bullets stay put while pages
         // scroll.
-        panelIndicator.transform.SetParent(center.transform.parent.transform);
+        panelIndicator.transform.SetParent(center.parent);
 
         RectTransform rect = panelIndicator.GetComponent<RectTransform>();
         // Anchored top-center and sized to the panel's width, 50 high.

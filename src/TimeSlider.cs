@@ -8,7 +8,7 @@ public class TimeSlider : MonoBehaviour
 
     void Awake()
     {
-        slider = this.transform.GetComponent<Slider>();
+        slider = GetComponent<Slider>();
     }
 
     // Update is called once per frame

@@ -128,7 +128,7 @@ public class TutorialManager : MonoBehaviour
 
         _clonedInstructions.transform.localScale = _instructionsWrapper.transform.localScale;
 
-        clonedRT.anchoredPosition = new Vector2(originRT.anchoredPosition.x, originRT.anchoredPosition.y - margin * instructions); ;
+        clonedRT.anchoredPosition = new Vector2(originRT.anchoredPosition.x, originRT.anchoredPosition.y - margin * instructions);
         tmpro.text = bulletPoint + text;
         tmpro.color = textColor;
         // The counter is never reset, so building a second list continues below the first.

@@ -163,7 +163,7 @@ namespace Assets.Scripts.Ads
                 videoShown = true;
             }
             string type = args.Type;
-            System.Double amount = args.Amount;
+            double amount = args.Amount;
             Debug.Log(
                 "HandleRewardBasedVideoRewarded event received for "
                             + amount.ToString() + " " + type);
