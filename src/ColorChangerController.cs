@@ -131,16 +131,16 @@ public class ColorChangerController : MonoBehaviour
         if (IsValidColorChangingOperation())
         {
 
-            foreach (var destroyAbleColorable in colorables)
+            foreach (var rotatable in colorables)
             {
 
                 // Single throws if the dictionary has no entry for this object, such as one added
                 // to colorables after Awake.
-                Colorable[] destroyableColorables = destroyables.Single(x => x.Key.Equals(destroyAbleColorable)).Value;
+                Colorable[] destroyableColorables = destroyables.Single(x => x.Key.Equals(rotatable)).Value;
 
                 if (destroyableColorables.Length == 0)
                 {
-                    destroyAbleColorable.SetActive(false);
+                    rotatable.SetActive(false);
                 }
                 
                 var playerColorSetted = false;

@@ -86,7 +86,7 @@ public class GameOverMenu : MonoBehaviour
         }
         else
         {
-            AdRewardManager.Instance.LoadRewardVideo();
+            AdRewardManager.Instance.ShowRewardVideo();
         }
     }
 

@@ -185,11 +185,11 @@ public class ScrollRectSnap : MonoBehaviour
 
     }
 
-    private void LerpToPanel(int distance, int panelIndex)
+    private void LerpToPanel(int position, int panelIndex)
     {
-        float newX = Mathf.Lerp(panel.anchoredPosition.x, distance, Time.deltaTime * 10f);
-        Vector2 newPositionPanelPosition = new Vector2(newX, panel.anchoredPosition.y);
-        panel.anchoredPosition = newPositionPanelPosition;
+        float newX = Mathf.Lerp(panel.anchoredPosition.x, position, Time.deltaTime * 10f);
+        Vector2 newPanelPosition = new Vector2(newX, panel.anchoredPosition.y);
+        panel.anchoredPosition = newPanelPosition;
 
         if (panelIndicator != null)
         {

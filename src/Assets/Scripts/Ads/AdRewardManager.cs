@@ -19,7 +19,7 @@ namespace Assets.Scripts.Ads
         public static AdRewardManager Instance;
         public RewardBasedVideoAd rewardBasedVideo;
 
-        private bool videoShown = false;
+        private bool rewardGranted = false;
 
         private object threadLock = new object();
 
@@ -31,10 +31,10 @@ namespace Assets.Scripts.Ads
         {
             lock (threadLock)
             {
-                if (videoShown)
+                if (rewardGranted)
                 {
                     // Cleared before continuing so one reward resumes the game exactly once.
-                    videoShown = false;
+                    rewardGranted = false;
                     if (GameOverMenu != null)
                     {
                         GameOverMenu.ContinueGameAfterAd();
@@ -117,7 +117,7 @@ namespace Assets.Scripts.Ads
         /// <summary>
         /// Does nothing when no ad has finished loading, so the player simply gets no continue.
         /// </summary>
-        public void LoadRewardVideo()
+        public void ShowRewardVideo()
         {
             if (rewardBasedVideo.IsLoaded())
             {
@@ -160,7 +160,7 @@ namespace Assets.Scripts.Ads
         {
             lock (threadLock)
             {
-                videoShown = true;
+                rewardGranted = true;
             }
             string type = args.Type;
             double amount = args.Amount;
