@@ -145,18 +145,6 @@ public class LevelManager : MonoBehaviour
 
     IEnumerator LoadLevelAsync(int buildIndex)
     {
-        loadingSlider.SetActive(true);
-        Slider slider = loadingSlider.GetComponent<Slider>();
-
-        AsyncOperation operation = SceneManager.LoadSceneAsync(buildIndex);
-        while (!operation.isDone)
-        {
-            // Async loading reports progress only up to 0.9 until activation, so dividing by 0.9
-            // maps that to 0..1; 0.45 shows as 0.5.
-            float progress = Mathf.Clamp01(operation.progress / .9f);
-            Debug.Log("Loading progress:" + progress);
-            slider.value = progress;
-            yield return null;
-        }
+        return MyUtils.LoadLevelAsync(buildIndex, loadingSlider);
     }
 }

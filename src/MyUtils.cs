@@ -96,7 +96,8 @@ public static class MyUtils
         AsyncOperation operation = SceneManager.LoadSceneAsync(buildIndex);
         while (!operation.isDone)
         {
-            // Async loading reports progress only up to 0.9 until activation.
+            // Async loading reports progress only up to 0.9 until activation, so dividing by 0.9
+            // maps that to 0..1; 0.45 shows as 0.5.
             float progress = Mathf.Clamp01(operation.progress / .9f);
             Debug.Log("Loading progress:" + progress);
             slider.value = progress;
